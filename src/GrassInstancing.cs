@@ -50,8 +50,6 @@ public class GrassInstancing : MonoBehaviour
         block = new MaterialPropertyBlock();
         block.SetFloatArray("_Height", height);
         mat.SetFloatArray("_Height", height);
-        // The instance count is fixed at 8, so only the first 8 matrices are drawn whatever count
-        // is.
-        Graphics.DrawMeshInstanced(thisMesh, 0, mat, matrix.ToArray(), 8, block, UnityEngine.Rendering.ShadowCastingMode.Off, false);
+        Graphics.DrawMeshInstanced(thisMesh, 0, mat, matrix.ToArray(), count, block, UnityEngine.Rendering.ShadowCastingMode.Off, false);
     }
 }

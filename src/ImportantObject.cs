@@ -37,6 +37,7 @@ public class ImportantObject : MonoBehaviour
         controller.photoCheck(eventName);
         taken = true;
         PhotoTracker.up(eventName);
+        StartCoroutine(clear());
         enabled = false;
     }
 

@@ -40,7 +40,7 @@ public class Interaction : MonoBehaviour
     private bool flashOn;
     private bool clickP;
     private bool clickF;
-    public static bool canPhoto;
+    public static bool canPhoto = true;
     private float powOn = 0;
     void Start()
     {
