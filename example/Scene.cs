@@ -160,7 +160,7 @@ public static class Scene
         Make("Bulb", 0, -0.3f, 0, lamp.transform);
         radio = Sound(Make("Radio", 2, 1, 6), "static", 1);
         volume1 = Volume("Volume 1", 6, "displayText", "Find the doll.", "clip", new AudioClip("line 1", 2), "objects", new[] { lamp },
-            "doors", new[] { new DoorObj { door = door2, locked = true } }, "audio", new[] { new AudioClipObj { audioSource = radio, wait = 1 } },
+            "doors", new[] { new DoorObj { door = door2, open = true, locked = true } }, "audio", new[] { new AudioClipObj { audioSource = radio, wait = 1 } },
             "important", new[] { doll }, "spook", true);
         volume2 = Volume("Volume 2", 12, "clip", new AudioClip("line 2", 2), "spook", true);
 
