@@ -225,6 +225,9 @@ public static class Scene
 
     private static float Yaw(Vector3 from, Vector3 to) => Vector3.SignedAngle(from, to, Vector3.up);
 
+    // A door's swing from its hinge's forward, in degrees.
+    public static float DoorAngle(DoorController door) => Yaw(door.transform.parent.forward, door.transform.forward);
+
     public static string State()
     {
         string album = Directory.GetCurrentDirectory() + "/PhotoAlbum";
@@ -239,8 +242,8 @@ public static class Scene
             $"walking: {Footstep.walking}; step: {foot.clip?.name ?? "none"} pan {foot.panStereo:0.0}; breaths: {breath.plays}",
             $"flashlight: {On(flashlight.enabled)}; flash image: {On(flashIcon.enabled)}; _On: {Shader.GetGlobalFloat("_On"):0.000}",
             $"cursor: {(hand.color.a == 0 ? "none" : hand.sprite.name)}",
-            $"door 1: {Yaw(door1.transform.parent.forward, door1.transform.forward):0} degrees, locked {door1.locked}",
-            $"door 2: {Yaw(door2.transform.parent.forward, door2.transform.forward):0} degrees, locked {door2.locked}",
+            $"door 1: {DoorAngle(door1):0} degrees, locked {door1.locked}",
+            $"door 2: {DoorAngle(door2):0} degrees, locked {door2.locked}",
             $"text: {text.text}",
             $"photo list ({(photoList.gameObject.activeSelf ? "shown" : "hidden")}): {photoList.text.Replace("\n", " ")}",
             $"album: {(Directory.Exists(album) ? Directory.GetFiles(album).Length : 0)} photos",

@@ -38,7 +38,7 @@ namespace UnityEngine
             frame++;
             Time.time += Time.deltaTime;
             Graphics.drawn.Clear();
-            foreach (MonoBehaviour m in Live())
+            foreach (MonoBehaviour m in GameObject.Active<MonoBehaviour>())
             {
                 if (!m.started && m.enabled)
                 {
@@ -92,14 +92,14 @@ namespace UnityEngine
         {
             foreach (Routine r in routines.ToArray())
             {
-                object wait = r.body.Current;
-                bool ready = wait is WaitForEndOfFrame ? endOfFrame
-                    : !endOfFrame && r.frame < frame && (wait is WaitForSeconds s ? Time.time >= s.until : wait is WaitUntil u ? u.predicate() : true);
                 if (!r.owner.gameObject.activeInHierarchy)
                 {
                     routines.Remove(r);
+                    continue;
                 }
-                else if (ready)
+                object wait = r.body.Current;
+                if (wait is WaitForEndOfFrame ? endOfFrame
+                    : !endOfFrame && r.frame < frame && (wait is WaitForSeconds s ? Time.time >= s.until : wait is WaitUntil u ? u.predicate() : true))
                 {
                     Advance(r);
                 }
@@ -110,17 +110,7 @@ namespace UnityEngine
         // part; sent to the trigger's object.
         private static void Triggers()
         {
-            List<Collider> colliders = new List<Collider>();
-            foreach (GameObject g in GameObject.all)
-            {
-                foreach (Component c in g.components)
-                {
-                    if (c is Collider col && col.enabled && g.activeInHierarchy)
-                    {
-                        colliders.Add(col);
-                    }
-                }
-            }
+            List<Collider> colliders = GameObject.Active<Collider>().FindAll(c => c.enabled);
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             foreach (Collider trigger in colliders)
             {
@@ -157,25 +147,9 @@ namespace UnityEngine
             return aMin.x < bMax.x && bMin.x < aMax.x && aMin.y < bMax.y && bMin.y < aMax.y && aMin.z < bMax.z && bMin.z < aMax.z;
         }
 
-        private static List<MonoBehaviour> Live()
-        {
-            List<MonoBehaviour> live = new List<MonoBehaviour>();
-            foreach (GameObject g in GameObject.all.ToArray())
-            {
-                foreach (Component c in g.components)
-                {
-                    if (c is MonoBehaviour m && g.activeInHierarchy)
-                    {
-                        live.Add(m);
-                    }
-                }
-            }
-            return live;
-        }
-
         private static void SendAll(string message)
         {
-            foreach (MonoBehaviour m in Live())
+            foreach (MonoBehaviour m in GameObject.Active<MonoBehaviour>())
             {
                 if (m.started)
                 {

@@ -60,6 +60,23 @@ namespace UnityEngine
         public T GetComponent<T>() where T : Component => (T)components.Find(c => c is T);
 
         public static GameObject Find(string name) => all.Find(g => g.activeInHierarchy && g.name == name);
+
+        // The components of type T on active objects, in the order the objects were made.
+        internal static List<T> Active<T>() where T : Component
+        {
+            List<T> found = new List<T>();
+            foreach (GameObject g in all)
+            {
+                foreach (Component c in g.components)
+                {
+                    if (c is T t && g.activeInHierarchy)
+                    {
+                        found.Add(t);
+                    }
+                }
+            }
+            return found;
+        }
     }
 
     public class Component

@@ -106,14 +106,11 @@ namespace UnityEngine
         {
             Vector3 d = direction.normalized;
             hitInfo = new RaycastHit { distance = maxDistance };
-            foreach (GameObject g in GameObject.all)
+            foreach (Collider col in GameObject.Active<Collider>())
             {
-                foreach (Component c in g.components)
+                if (col.enabled && !col.isTrigger && col.Hit(origin, d, out float t) && t <= hitInfo.distance)
                 {
-                    if (c is Collider col && col.enabled && !col.isTrigger && g.activeInHierarchy && col.Hit(origin, d, out float t) && t <= hitInfo.distance)
-                    {
-                        hitInfo = new RaycastHit { collider = col, point = origin + d * t, distance = t };
-                    }
+                    hitInfo = new RaycastHit { collider = col, point = origin + d * t, distance = t };
                 }
             }
             return hitInfo.collider != null;
@@ -124,14 +121,7 @@ namespace UnityEngine
     {
         public float fieldOfView = 60;
 
-        public static Camera main
-        {
-            get
-            {
-                GameObject g = GameObject.all.Find(o => o.activeInHierarchy && o.tag == "MainCamera" && o.GetComponent<Camera>() != null);
-                return g?.GetComponent<Camera>();
-            }
-        }
+        public static Camera main => GameObject.Active<Camera>().Find(c => c.tag == "MainCamera");
 
         public Ray ScreenPointToRay(Vector3 position)
         {

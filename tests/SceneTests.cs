@@ -26,8 +26,6 @@ public class SceneTests
         }
     }
 
-    private static float Angle(DoorController door) => Vector3.SignedAngle(door.transform.parent.forward, door.transform.forward, Vector3.up);
-
     [Fact]
     public void WalkingAndTurningMoveAndTurnThePlayerAndTiltTheHead()
     {
@@ -76,11 +74,11 @@ public class SceneTests
         Run("5 Mouse0", "10 Mouse0 Mouse_X=2");
         Assert.Contains("cursor: closed", Scene.State());
         Run("20");
-        Assert.InRange(Angle(Scene.door1), -90, -10);
+        Assert.InRange(Scene.DoorAngle(Scene.door1), -90, -10);
         Run("20 Mouse_X=-1", "35 Vertical=1");
         Assert.Contains("cursor: locked", Scene.State());
         Run("5 Mouse0", "10 Mouse0 Mouse_X=2", "20");
-        Assert.Equal(0, Angle(Scene.door2), 1.0);
+        Assert.Equal(0, Scene.DoorAngle(Scene.door2), 1.0);
     }
 
     [Fact]
@@ -129,7 +127,7 @@ public class SceneTests
         Assert.Equal((1, 0), (SpookController.currentTriggerCount, Scene.radio.plays));
         Run("30");
         Assert.Equal(1, Scene.radio.plays);
-        Assert.Equal(0, Angle(Scene.door2), 1.0);
+        Assert.Equal(0, Scene.DoorAngle(Scene.door2), 1.0);
         Run("20");
         Assert.False(Scene.volume1.activeSelf);
         Run("30 Vertical=1");
@@ -214,12 +212,12 @@ public class SceneTests
     public void ADoorStaysWithinItsLimitsWhicheverWayItIsDraggedAndItsCreakFollowsItsAngle()
     {
         Play("5 Mouse0", "10 Mouse0 Mouse_X=-2", "20");
-        Assert.Equal(0, Angle(Scene.door1), 1.0);
+        Assert.Equal(0, Scene.DoorAngle(Scene.door1), 1.0);
         Run("20 Mouse_X=1", "5 Mouse0", "10 Mouse0 Mouse_X=2", "10 Mouse0 Mouse_X=1");
         AudioSource creak = Scene.door1.GetComponent<AudioSource>();
         Assert.True(creak.volume > 0);
         Run("30 Mouse0", "60");
-        Assert.Equal(-90, Angle(Scene.door1), 1.0);
+        Assert.Equal(-90, Scene.DoorAngle(Scene.door1), 1.0);
         Assert.Equal(0, creak.volume);
     }
 
