@@ -99,7 +99,7 @@ public class DoorController : MonoBehaviour
 
     public void Close()
     {
-        cRot = minRot;
+        cRot = 0;
         // Sets the rotation directly, so the door snaps instead of easing in Update.
         thisTrans.localRotation = startRot * Quaternion.Euler(0, minRot + cRot, 0);
     }

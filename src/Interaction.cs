@@ -145,8 +145,8 @@ public class Interaction : MonoBehaviour
         }
 
         // The capture is taken at twice the screen resolution and named from the local time to the
-        // second.
-        ScreenCapture.CaptureScreenshot(str + "/DCIM-" + DateTime.Now.ToString("MMddyyyy-HHmmss") + ".png", 2);
+        // millisecond.
+        ScreenCapture.CaptureScreenshot(str + "/DCIM-" + DateTime.Now.ToString("MMddyyyy-HHmmss-fff") + ".png", 2);
         yield return new WaitForSeconds(0.05f);
         yield return new WaitForEndOfFrame();
         // The black overlay goes up only after the capture, giving a shutter blink.

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 
@@ -10,12 +11,12 @@ public class PhotoTracker : MonoBehaviour
     [SerializeField]
     private ImportantObject[] objects;
     /// <summary>
-    /// Static, so ImportantObject can report through up without a reference. Only the last event
-    /// before the next Update is kept.
+    /// Static, so ImportantObject can report through up without a reference. Every event before
+    /// the next Update is kept.
     /// </summary>
     private static bool update;
     private string displayText;
-    static string eventName;
+    static List<string> eventNames = new List<string>();
     // Start is called before the first frame update
     void Start()
     {
@@ -37,7 +38,7 @@ public class PhotoTracker : MonoBehaviour
             {
                 // Matching is by exact name. Taken photos are struck through with TextMeshPro s
                 // tags.
-                if (i.photoEvent == eventName) {
+                if (eventNames.Contains(i.photoEvent)) {
                     i.taken = true;
                 }
                 if (i.taken)
@@ -49,6 +50,7 @@ public class PhotoTracker : MonoBehaviour
                     displayText += "- " + i.photoEvent + "\n";
                 }
             }
+            eventNames.Clear();
         }
         photoText.text = displayText;
         
@@ -68,7 +70,7 @@ public class PhotoTracker : MonoBehaviour
     }
     public static void up(string e) {
         update = true;
-        eventName = e;
+        eventNames.Add(e);
     }
 }
 [System.Serializable]

@@ -44,9 +44,9 @@ public class Radiation : MonoBehaviour
         float power = 0;
         if (thisCollider != null)
         {
-            // Strength falls from 1 at the centre to 0 at the radius. For example, radius 5 at
+            // Strength falls from 1 at the centre to 0 at the scaled radius, 0 beyond. For example, radius 5 at
             // distance 2 gives 0.6. A box collider always gives full strength.
-            power = 1 - d / thisCollider.radius;
+            power = Mathf.Max(0, 1 - d / (thisCollider.radius * Mathf.Max(thisTrans.lossyScale.x, thisTrans.lossyScale.y, thisTrans.lossyScale.z)));
         } else
         {
             power = 1;

@@ -98,6 +98,7 @@ namespace UnityEngine
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static float Min(float a, float b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
+        public static float Max(params float[] values) => System.Linq.Enumerable.Max(values);
         public static float Sign(float f) => f >= 0 ? 1 : -1;
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp(t, 0, 1);
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using BigGustave;
 using UnityEngine;
 using Xunit;
@@ -120,14 +121,17 @@ public class SceneTests
     [Fact]
     public void TheFirstVolumeRunsItsEventsOnceAndTheEmptyTextVolumeKeepsTheText()
     {
-        Play("25 Vertical=1");
+        Play("1 Vertical=1");
+        // Door 2 rests 10 degrees off its hinge; closed, it must come back there.
+        typeof(DoorController).GetField("minRot", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Scene.door2, -10f);
+        Run("24 Vertical=1");
         Assert.Equal("Find the doll.", Scene.text.text);
         Assert.Equal("line 1", Scene.voice.clip.name);
         Assert.True(Scene.voice.isPlaying && Scene.lamp.activeSelf && Scene.doll.enabled && Scene.door2.locked);
         Assert.Equal((1, 0), (SpookController.currentTriggerCount, Scene.radio.plays));
         Run("30");
         Assert.Equal(1, Scene.radio.plays);
-        Assert.Equal(0, Scene.DoorAngle(Scene.door2), 1.0);
+        Assert.Equal(-10, Scene.DoorAngle(Scene.door2), 1.0);
         Run("20");
         Assert.False(Scene.volume1.activeSelf);
         Run("30 Vertical=1");
@@ -153,7 +157,12 @@ public class SceneTests
         Run("6 Vertical=1", "40");
         Assert.True(Shader.GetGlobalFloat("_Glitch") > edge + 0.2f);
         Run("20 Vertical=1");
-        Assert.False(Scene.particles.isPlaying);
+        float left = Shader.GetGlobalFloat("_Glitch");
+        Assert.True(!Scene.particles.isPlaying && left >= 0);
+        // Scaled three times, the zone reaches the player again, near its edge.
+        Scene.particles.transform.localScale = Vector3.one * 3;
+        Run("40");
+        Assert.True(Shader.GetGlobalFloat("_Glitch") > left);
     }
 
     [Fact]
