@@ -27,15 +27,15 @@ public class EventTrigger : MonoBehaviour
     public bool activated;
     public bool spook;
     public Color color = new Color(1, 1, 1);
-    private bool s;
+    private bool started;
     [SerializeField]
     private ImportantObject[] important;
     public void Start()
     {
-        // s makes the initial flip happen once, since Start is public. The objects are flipped
+        // started makes the initial flip happen once, since Start is public. The objects are flipped
         // here and flipped back on activation, so they begin opposite to their edited state.
         // Important objects stay disabled until activation.
-        if (!s) {
+        if (!started) {
             foreach (GameObject i in objects) {
                 i.SetActive(!i.activeSelf);
             }
@@ -44,7 +44,7 @@ public class EventTrigger : MonoBehaviour
                 i.enabled = false;
             }
         }
-        s = true;
+        started = true;
     }
 
     // Update is called once per frame
@@ -53,14 +53,14 @@ public class EventTrigger : MonoBehaviour
         // With turnOff, the trigger deactivates once every audio entry reports played. With no
         // audio entries it deactivates as soon as it is activated.
         if (turnOff && activated) {
-            bool f = false;
+            bool waiting = false;
             foreach (AudioClipObj i in audio)
             {
                 if (!i.played) {
-                    f = true;
+                    waiting = true;
                 }
             }
-            if (!f) {
+            if (!waiting) {
                 gameObject.SetActive(false);
             }
         }

@@ -54,16 +54,16 @@ public class PhotoTracker : MonoBehaviour
         }
         photoText.text = displayText;
         
-        bool new_ = false;
+        bool untaken = false;
         // When every ImportantObject in objects is taken, the list hides itself. An empty objects
         // array hides it on the first Update.
         foreach (ImportantObject i in objects) {
             if (!i.taken) {
-                new_ = true;
+                untaken = true;
                 break;
             }
         }
-        if (!new_)
+        if (!untaken)
         {
             gameObject.SetActive(false);
         }
