@@ -178,7 +178,9 @@ public class SceneTests
         string output = game.StandardOutput.ReadToEnd();
         game.WaitForExit();
         Assert.Contains("animator: End; camera mode 1 at (0.00, 5.00, 36.00)", output);
-        Assert.Contains("explorer: " + dir + "PhotoAlbum/\nDCIM-", output);
+        // Explorer runs beside the quitting game, so its lines may come before or after the last state.
+        Assert.Contains("explorer: " + dir + "PhotoAlbum/\n", output);
+        Assert.Contains("\nDCIM-", output);
         Assert.Contains("quit: True", output);
     }
 
