@@ -1,6 +1,6 @@
 // The start: it does the engine's part for the scripts in src/. It builds one scene from the real
 // classes, with the serialized values a scene file would set, runs frames from typed lines and
-// prints what the jobs change. A line is a frame count, then what is held through those frames:
+// prints what the scripts change. A line is a frame count, then what is held through those frames:
 // Mouse0, Mouse1, a key's name (E, Escape) or Axis=value, with _ for a space (Vertical=1, Mouse_X=2).
 using System;
 using System.Collections.Generic;

@@ -217,7 +217,7 @@ public class SceneTests
         Assert.Equal(new[] { Scene.volume1.transform.position, Scene.lamp.transform.GetChild(0).position, Scene.volume1.transform.position, Scene.radio.transform.position }, Gizmos.lines);
     }
 
-    // The rules the jobs rest on.
+    // The rules the scripts rest on.
 
     [Fact]
     public void ADoorStaysWithinItsLimitsWhicheverWayItIsDraggedAndItsCreakFollowsItsAngle()
