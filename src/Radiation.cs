@@ -44,8 +44,8 @@ public class Radiation : MonoBehaviour
         float strength = 0;
         if (thisCollider != null)
         {
-            // Strength falls from 1 at the centre to 0 at the scaled radius, 0 beyond. For example, radius 5 at
-            // distance 2 gives 0.6. A box collider always gives full strength.
+            // Strength falls from 1 at the centre to 0 at the scaled radius, 0 beyond. For example,
+            // radius 5 at distance 2 gives 0.6. A box collider always gives full strength.
             strength = Mathf.Max(0, 1 - d / (thisCollider.radius * Mathf.Max(thisTrans.lossyScale.x, thisTrans.lossyScale.y, thisTrans.lossyScale.z)));
         } else
         {
